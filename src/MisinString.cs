@@ -442,10 +442,9 @@ public class Score: MonoBehaviour {
 		{
 			print(noOfEnemiesKilled);
 			print("Total target" + needToKillInLevel);
-			// Equality rather than greater-or-equal: if kills jump past the target between checks,
-			// the stage is never won. A stage outside 1 to 4 keeps the target at 0, which wins on
-			// the first check.
-			if(noOfEnemiesKilled == needToKillInLevel)
+			// Reaching or passing the target wins, so kills that jump past it between checks still
+			// count. A stage outside 1 to 4 keeps the target at 0, which wins on the first check.
+			if(noOfEnemiesKilled >= needToKillInLevel)
 			{
 				print("WIN");
 

@@ -88,6 +88,16 @@ public class JobTests
 		if (unlockKey != null) Assert.Equal("False", PlayerPrefs.GetString(unlockKey, null));
 	}
 
+	[Fact]
+	public void ScoreWinsOnceWhenKillsJumpPastTheTargetBetweenChecks()
+	{
+		var stage = new Stage("GamePlayRegion04", 3);
+		stage.Run(20, 10);
+		stage.score.noOfEnemiesKilled = 12;
+		stage.Run(3, 0);
+		AssertWon(stage, true);
+	}
+
 	static void AssertWon(Stage stage, bool won)
 	{
 		Assert.Equal(won, !stage.hud.activeSelf);
