@@ -132,7 +132,7 @@ static class Program
 		Console.WriteLine($"Kills: {stage.score.noOfEnemiesKilled}; HUD panel: {OnOff(stage.hud)}, mission complete panel: {OnOff(stage.missionComplete)}");
 		Console.WriteLine($"Gun: {(stage.gun.activeSelf ? "shown" : "hidden")}, zooming: {stage.gun.GetComponent<Gun>().Zooming}");
 		Console.WriteLine($"Interstitials asked for: {stage.levelHandler.GetComponent<AdService>().interstitialsAsked}");
-		var unlocked = UnlockKeys.Where(k => PlayerPrefs.GetString(k, null) != null).Select(k => k + " = " + PlayerPrefs.GetString(k, null));
+		var unlocked = from key in UnlockKeys let value = PlayerPrefs.GetString(key, null) where value != null select key + " = " + value;
 		Console.WriteLine("Unlock key written: " + (unlocked.Any() ? string.Join(", ", unlocked) : "none"));
 		return 0;
 	}
