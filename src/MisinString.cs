@@ -44,9 +44,8 @@ using UnityEngine;
 				if(isChange)
 				{
 					// The agent can report a small remaining distance before a path is ready,
-					// which is why Update waits for the 2 second start delay before checking
-					// arrival.
-					if(agent.remainingDistance <= 1)
+					// so arrival counts only once no path is pending.
+					if(!agent.pathPending && agent.remainingDistance <= 1)
 					{
 						//Checking place is hiding or not
 						if(modeObj.positions[assignPos].tag == "hideP")

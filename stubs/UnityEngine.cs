@@ -253,14 +253,20 @@ namespace UnityEngine
 		public static void print(object message) => Console.WriteLine(message);
 	}
 
+	/// <summary>A new destination's path is ready a frame after it is set; until then the agent
+	/// stands and remainingDistance still measures the old path.</summary>
 	public class NavMeshAgent : Behaviour
 	{
 		public float speed;
-		public Vector3 destination;
-		public float remainingDistance => (destination - transform.position).magnitude;
+		Vector3 target, oldTarget;
+		float askedAt = -1;
+		public Vector3 destination { get => target; set { oldTarget = target; target = value; askedAt = Time.time; } }
+		public bool pathPending => Time.time <= askedAt;
+		public float remainingDistance => ((pathPending ? oldTarget : target) - transform.position).magnitude;
 
 		void Update()
 		{
+			if (pathPending) return;
 			var way = destination - transform.position;
 			float step = speed * Time.deltaTime;
 			transform.position = way.magnitude <= step ? destination : transform.position + way * (step / way.magnitude);
