@@ -369,7 +369,7 @@ public class Score: MonoBehaviour {
 		private int needToKillInLevel;
 		private int currentLevelNumber;
 		private GameObject playerObj;
-		private GameObject objFinder;
+		private GameObject levelHandlerObj;
 		private GameObject HudPanell;
 		private GameObject PausePanell;
 		private GameObject missionComPanel;
@@ -417,15 +417,15 @@ public class Score: MonoBehaviour {
 			// Polls twice a second, starting after 2 seconds so LevelHandler references taken
 			// below are ready.
 			InvokeRepeating("GameStatusChecker",2,0.5f);
-			objFinder = GameObject.Find("LevelHandler");
-			HudPanell = objFinder.GetComponent<LevelHandler>().HudPanel;
+			levelHandlerObj = GameObject.Find("LevelHandler");
+			HudPanell = levelHandlerObj.GetComponent<LevelHandler>().HudPanel;
 			
-			playerObj = objFinder.GetComponent<LevelHandler>().Player;
-			PausePanell = objFinder.GetComponent<LevelHandler>().PauseGamePanel;
-			missionComPanel = objFinder.GetComponent<LevelHandler>().MissionCompletePanel;
-			gunView = objFinder.GetComponent<LevelHandler>().gunView;
-			m24Gunn = objFinder.GetComponent<LevelHandler>().m24_gun;
-			RADARCamera = objFinder.GetComponent<LevelHandler>().RadarCam;
+			playerObj = levelHandlerObj.GetComponent<LevelHandler>().Player;
+			PausePanell = levelHandlerObj.GetComponent<LevelHandler>().PauseGamePanel;
+			missionComPanel = levelHandlerObj.GetComponent<LevelHandler>().MissionCompletePanel;
+			gunView = levelHandlerObj.GetComponent<LevelHandler>().gunView;
+			m24Gunn = levelHandlerObj.GetComponent<LevelHandler>().m24_gun;
+			RADARCamera = levelHandlerObj.GetComponent<LevelHandler>().RadarCam;
 			
 			
  		}
