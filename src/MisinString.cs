@@ -528,7 +528,7 @@ public class Score: MonoBehaviour {
 		//Assigning target task here
 		
 		
-		void AssignKilledTask(int num)
+		void AssignKilledTask(int levelNumber)
 		{
 			if(currentLevelNumber == 1)
 			{
