@@ -6,8 +6,8 @@ using Object = UnityEngine.Object;
 // The stand-in engine keeps its scene in static state: one test at a time, each on a new scene.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job of the scripts, on a stage built as the example builds it.</summary>
-public class JobTests
+/// <summary>What each script does, on a stage built as the example builds it.</summary>
+public class ScriptTests
 {
 	[Theory]
 	[InlineData("Untagged", "Fire_standing")]
